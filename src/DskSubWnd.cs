@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
@@ -76,6 +77,94 @@ namespace DskMgr
 
         [DispId(14)]
         IHoutai NewOrderSearch();
+    }
+
+    /// <summary>
+    /// The class the host creates: LoadCfgData reads the connection string from DskMgr.cfg in the
+    /// application folder, and each New… hands the host a window that queries with it.
+    /// </summary>
+    public class DskSubWnd : IDskSubWnd
+    {
+        private string m_strAppPath;
+        private string m_strConn;
+
+        public bool LoadCfgData(string strAppPath)
+        {
+            string strFile = Path.Combine(strAppPath, "DskMgr.cfg");
+            if (!File.Exists(strFile))
+            {
+                return false;
+            }
+
+            m_strAppPath = strAppPath;
+            m_strConn = File.ReadAllText(strFile).Trim();
+            return m_strConn.Length > 0;
+        }
+
+        public Houtai_CXPM NewCXPM()
+        {
+            return new CHoutai_CXPM { ConnString = m_strConn, AppPath = m_strAppPath };
+        }
+
+        public Houtai_CPCX NewCPCX()
+        {
+            return new CHoutai_CPCX { ConnString = m_strConn, AppPath = m_strAppPath };
+        }
+
+        public HouTai_TableInfo NewFTSK()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_SYQK NewSYQK()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_YYTJ NewYYTJ()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_FTTJ NewFTTJ()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_CPLBXSTJ NewCPLBXSTJ()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_CPLBSYTJ NewCPLBSYTJ()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_DAYSALE NewDaySale()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_YGYJCX NewYGYJ()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public Houtai_CPTJ NewCPTJ()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public IHoutai NewYYQK()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+
+        public IHoutai NewOrderSearch()
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
     }
 
     [Guid("F50374FC-F351-48ee-9BD7-75AD48691BB9")]
@@ -275,18 +364,14 @@ namespace DskMgr
 
     internal class CHoutai_CXPM : DskMgr.HTGL.CXPM, Houtai_CXPM, IHoutai
     {
-        /// <summary>
-        /// Throws for every call, so the host must not call SetSortKey or SetMenuLeibie on this
-        /// window; the ranking is driven only through the IHoutai members.
-        /// </summary>
         void Houtai_CXPM.SetSortKey(int nType)
         {
-            throw new Exception("The method or operation is not implemented.");
+            m_nSortKey = nType;
         }
 
         void Houtai_CXPM.SetMenuLeibie(int nID)
         {
-            throw new Exception("The method or operation is not implemented.");
+            m_nLeibie = nID;
         }
 
         int IHoutai.GetToolBarInfo()
@@ -427,13 +512,9 @@ namespace DskMgr
 
     internal class CHoutai_CPCX : DskMgr.HTGL.CPCX, Houtai_CPCX, IHoutai
     {
-        /// <summary>
-        /// Throws for every call, so the host must not call SetDepartment on this window; the query
-        /// is driven only through the IHoutai members.
-        /// </summary>
         void Houtai_CPCX.SetDepartment(int nAreaID)
         {
-            throw new Exception("The method or operation is not implemented.");
+            m_nDepart = nAreaID;
         }
 
         int IHoutai.GetToolBarInfo()
