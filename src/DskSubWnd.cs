@@ -313,7 +313,7 @@ namespace DskMgr
     public interface Houtai_CPCX : IHoutai
     {
         [DispId(10)]
-        void SetDepartment(int nAreaID);
+        void SetDepartment(int nDepartID);
     }
 
     /// <summary>
@@ -512,9 +512,9 @@ namespace DskMgr
 
     internal class CHoutai_CPCX : DskMgr.HTGL.CPCX, Houtai_CPCX, IHoutai
     {
-        void Houtai_CPCX.SetDepartment(int nAreaID)
+        void Houtai_CPCX.SetDepartment(int nDepartID)
         {
-            m_nDepart = nAreaID;
+            m_nDepart = nDepartID;
         }
 
         int IHoutai.GetToolBarInfo()
