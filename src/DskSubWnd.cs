@@ -281,7 +281,7 @@ namespace DskMgr
         void SetInitFinish();
 
         [DispId(12)]
-        String Cmd(int param1, int param2);
+        String Cmd(int nCmd, int nParam);
 
         [DispId(13)]
         void LoadUIStatus();
@@ -451,9 +451,9 @@ namespace DskMgr
         /// Cmd, LoadUIStatus and SaveUIStatus are public rather than explicit, so they also
         /// implement the matching IHoutai members for calls made through the class itself.
         /// </summary>
-        public string Cmd(int param1, int param2)
+        public string Cmd(int nCmd, int nParam)
         {
-            return ExecCmd(param1, param2);
+            return ExecCmd(nCmd, nParam);
         }
 
         public void LoadUIStatus()
@@ -572,9 +572,9 @@ namespace DskMgr
             InitFinish();
         }
 
-        public string Cmd(int param1, int param2)
+        public string Cmd(int nCmd, int nParam)
         {
-            return ExecCmd(param1, param2);
+            return ExecCmd(nCmd, nParam);
         }
 
         public void LoadUIStatus()

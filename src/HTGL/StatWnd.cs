@@ -105,9 +105,9 @@ namespace DskMgr.HTGL
         /// Toolbar commands: 1 refreshes and returns the status text, 2 returns the rows as text with
         /// tab-separated cells under a line of column titles; any other returns an empty string.
         /// </summary>
-        public string ExecCmd(int param1, int param2)
+        public string ExecCmd(int nCmd, int nParam)
         {
-            switch (param1)
+            switch (nCmd)
             {
                 case 1:
                     Search();
