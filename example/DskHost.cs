@@ -27,7 +27,7 @@ namespace DskHost
             wnd.ShowStatusText = strText => label.Text = strText;
             wnd.SetDateTime(args.Length > 1 ? DateTime.Parse(args[1]) : DateTime.Today,
                 args.Length > 2 ? DateTime.Parse(args[2]) : DateTime.Today.AddDays(1).AddSeconds(-1));
-            wnd.SetDataStatus(args.Length > 3 ? int.Parse(args[3]) : 0);
+            wnd.SetDataStatus(args.Length > 3 ? int.Parse(args[3]) : (int)HXMS_Control.DataStatMode.Today);
             wnd.SetInitFinish();
             wnd.LoadUIStatus();
             wnd.UpdateData();
